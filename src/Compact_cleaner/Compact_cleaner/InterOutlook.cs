@@ -1,0 +1,13 @@
+namespace NorroLin
+{
+    interface InterOutlook
+    {
+        int ClearContacts();
+
+        void Init();
+
+        void Release();
+
+        int TotalContactsNum();
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace NorroLin
+{
+    public class NotRegisteredException : Exception
+    {
+        public NotRegisteredException() { }
+    }
+}
