@@ -30,7 +30,7 @@ namespace NorroLin
 		public void ScanCLSID()
 		{
 			//Start by opening the appropriate registry key
-			RegistryKey subKey = Registry.ClassesRoot.OpenSubKey("\\CLSID");
+			RegistryKey subKey = Registry.ClassesRoot.OpenSubKey("CLSID");
 
 			//using a string instead of StringBuilder, hangs the device
 			System.Text.StringBuilder sb = new System.Text.StringBuilder();
@@ -45,7 +45,7 @@ namespace NorroLin
 			// the validity of its location.
 			foreach(string s in subKey.GetSubKeyNames())
 			{
-				RegistryKey subKey2 = Registry.ClassesRoot.OpenSubKey("\\CLSID\\" + 
+				RegistryKey subKey2 = Registry.ClassesRoot.OpenSubKey("CLSID\\" + 
 					s + "\\InProcServer32");
 				if((subKey2 != null) && ((string)subKey2.GetValue("Default") != ""))
 				{
@@ -66,12 +66,12 @@ namespace NorroLin
 		public void ScanInstallInfo()
 		{
 			RegistryKey subKey = Registry.LocalMachine.OpenSubKey(
-				"\\Software\\Apps\\");
+				"Software\\Apps\\");
 			
 			foreach(string s in subKey.GetSubKeyNames())
 			{
 				RegistryKey subKey2 = Registry.LocalMachine.OpenSubKey(
-					"\\Software\\Apps\\" + s + "\\");
+					"Software\\Apps\\" + s + "\\");
 				
 				foreach(string t in subKey2.GetValueNames())
 				{

@@ -149,7 +149,7 @@ namespace NorroLin
         public int ClearURLPathCache()
         {
             int iNumber = 0;
-            RegistryKey rk = Registry.LocalMachine.OpenSubKey(@"\Explorer\AddressHistory", true);
+            RegistryKey rk = Registry.LocalMachine.OpenSubKey(@"Explorer\AddressHistory", true);
             if (rk != null)
             {
                 string[] names = rk.GetValueNames();
@@ -165,7 +165,7 @@ namespace NorroLin
         public int ClearLastPrograms()
         {
             int iNumber = 0;
-            RegistryKey rk = Registry.CurrentUser.OpenSubKey(@"\Software\Microsoft\Shell\TaskSwitch", true);
+            RegistryKey rk = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Shell\TaskSwitch", true);
             StringBuilder sbFolder = new StringBuilder();
             StringBuilder sb = new StringBuilder();
 
@@ -182,7 +182,7 @@ namespace NorroLin
                 foreach (string name in names)
                 {
 
-                    rk = Registry.CurrentUser.OpenSubKey(@"\Software\Microsoft\Shell\TaskSwitch", true);
+                    rk = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Shell\TaskSwitch", true);
                     string val = (string)rk.GetValue(name);
                     foreach (FileInfo fi in fis)
                     {

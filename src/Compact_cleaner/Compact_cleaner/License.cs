@@ -124,7 +124,7 @@ namespace NorroLin
             }
         }
 
-        private RegistryKey rkUser = Registry.CurrentUser.OpenSubKey(@"\ControlPanel\Owner", false);
+        private RegistryKey rkUser = Registry.CurrentUser.OpenSubKey(@"ControlPanel\Owner", false);
 
         static bool bsCheckLicense = true;
     }

@@ -9,6 +9,7 @@ namespace NorroLin
         private static void Main() 
         {
             Form form;
+            Application.ThreadException += delegate(object sender, System.Threading.ThreadExceptionEventArgs e) { throw e.Exception; };
             try
             {
                 form = new Form1();                
@@ -16,6 +17,10 @@ namespace NorroLin
             }
             catch (ArgumentException ex1)
             {                
+                return;
+            }
+            catch (ObjectDisposedException ex2)
+            {
                 return;
             }
         }
