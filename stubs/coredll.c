@@ -2,12 +2,15 @@
  * libcoredll.so and libCoreDll.so. Only the calls Compact Cleaner makes.
  * Strings arrive as UTF-8 char *, BOOL is a 4-byte int (see shared/HOST.md). */
 #include <stdint.h>
+#include <stdio.h>
 #include <string.h>
 #include <time.h>
 #include <sys/time.h>
+#include <X11/Xlib.h>
 
 #define CSIDL_WINDOWS 0x24
 #define CSIDL_PROGRAM_FILES 0x26
+#define IOCTL_HAL_REBOOT 0x0101003C
 
 typedef struct {
 	uint16_t wYear, wMonth, wDayOfWeek, wDay, wHour, wMinute, wSecond, wMilliseconds;
@@ -46,4 +49,50 @@ void GetSystemTime(SYSTEMTIME *st)
 	st->wMinute = tm.tm_min;
 	st->wSecond = tm.tm_sec;
 	st->wMilliseconds = tv.tv_usec / 1000;
+}
+
+static Window find_window(Display *dpy, Window w, const char *title)
+{
+	Window root, parent, *children, found = 0;
+	unsigned int n, i;
+	char *name;
+	if (XFetchName(dpy, w, &name)) {
+		int same = strcmp(name, title) == 0;
+		XFree(name);
+		if (same)
+			return w;
+	}
+	if (!XQueryTree(dpy, w, &root, &parent, &children, &n))
+		return 0;
+	for (i = 0; i < n && !found; i++)
+		found = find_window(dpy, children[i], title);
+	if (children)
+		XFree(children);
+	return found;
+}
+
+/* The windows of the X display stand for the device's; only the title is matched. */
+void *FindWindowW(const char *lpClassName, const char *lpWindowName)
+{
+	Display *dpy = XOpenDisplay(NULL);
+	Window w;
+	if (!dpy || !lpWindowName) {
+		if (dpy)
+			XCloseDisplay(dpy);
+		return NULL;
+	}
+	w = find_window(dpy, DefaultRootWindow(dpy), lpWindowName);
+	XCloseDisplay(dpy);
+	return (void *)w;
+}
+
+/* The device cannot be rebooted here: the request is only reported. */
+int KernelIoControl(int dwIoControlCode, void *lpInBuf, int nInBufSize,
+		void *lpOutBuf, int nOutBufSize, void *lpBytesReturned)
+{
+	if (dwIoControlCode != IOCTL_HAL_REBOOT)
+		return 0;
+	printf("KernelIoControl: a device reboot was requested\n");
+	fflush(stdout);
+	return 1;
 }

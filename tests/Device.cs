@@ -56,6 +56,15 @@ namespace NorroLin.Tests
             System.Diagnostics.Process.Start("xdotool", "mousemove " + p.X + " " + p.Y + " click 1");
         }
 
+        // The main window without its start (splash and registration), as InitializeComponent makes it.
+        public static Form1 MainWindow()
+        {
+            var main = (Form1)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(Form1));
+            typeof(Form).GetConstructor(Type.EmptyTypes).Invoke(main, null);
+            typeof(Form1).GetMethod("InitializeComponent", Private).Invoke(main, null);
+            return main;
+        }
+
         // Calls an event handler such as btnRegister_Click.
         public static void Click(object o, string handler)
         {
