@@ -1,0 +1,100 @@
+using System;
+using System.Collections;
+using System.Linq;
+using System.IO;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using Xunit;
+
+namespace NorroLin.Tests
+{
+    public class RegistryTests : IDisposable
+    {
+        const string AppFolder = "/Program Files/Compact Cleaner", Backup = AppFolder + "/CCBackup.ccb";
+        const string Present = "/Windows/cc-present.dll";
+        readonly bool hadAppFolder = Directory.Exists(AppFolder);
+        readonly string app, broken;  // the keys' names
+
+        public RegistryTests()
+        {
+            Directory.CreateDirectory(AppFolder);
+            File.WriteAllText(Present, "x");
+            using (RegistryKey key = Registry.ClassesRoot.CreateSubKey(@"CLSID\{cc-test-broken}\InProcServer32"))
+            {
+                key.SetValue("Default", "cc-missing.dll");
+                broken = key.Name.ToLower();
+            }
+            using (RegistryKey key = Registry.ClassesRoot.CreateSubKey(@"CLSID\{cc-test-sound}\InProcServer32"))
+                key.SetValue("Default", "cc-present.dll");
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"Software\Apps\CC Test"))
+            {
+                key.SetValue("CabFile", @"\Windows\cc-missing.cab");
+                key.SetValue("CmdFile", @"\Windows\cc-present.dll");
+                key.SetValue("Uninstall", @"\Windows\cc-missing.exe");
+                app = key.Name.ToLower();
+            }
+        }
+
+        public void Dispose()
+        {
+            File.Delete(Present);
+            File.Delete(Backup);
+            if (!hadAppFolder)
+                Directory.Delete(AppFolder, true);
+            Registry.ClassesRoot.DeleteSubKeyTree(@"CLSID\{cc-test-broken}", false);
+            Registry.ClassesRoot.DeleteSubKeyTree(@"CLSID\{cc-test-sound}", false);
+            Registry.LocalMachine.DeleteSubKeyTree(@"Software\Apps\CC Test", false);
+        }
+
+        static object Value(RegistryKey root, string key, string name)
+        {
+            using (RegistryKey opened = root.OpenSubKey(key))
+                return opened.GetValue(name);
+        }
+
+        [Fact]
+        public void ScanListsOnlyValuesWhoseFilesAreMissing()
+        {
+            var cleaner = new RegistryCleaner();
+            cleaner.ScanCLSID();
+            cleaner.ScanInstallInfo();
+            var found = new ArrayList();
+            foreach (_REGISTRYVALUE value in cleaner.GetRegistryScanResults())
+                if (value.RegistryKey.Name.ToLower().Contains("cc-test") || value.RegistryKey.Name.ToLower().Contains("cc test"))
+                    found.Add(value.RegistryKey.Name.ToLower() + "," + value.RegistryValueName);
+            Assert.Equal(new[] { broken + ",Default", app + "\\,CabFile" }, found.ToArray());
+        }
+
+        [Fact]
+        public void RepairEmptiesTheTickedAndRestoreGivesThemBack()
+        {
+            using (Form1 main = Ui.MainWindow())
+            {
+                ListView list = Ui.Get<ListView>(main, "lstRegistry");
+                Assert.Empty(Ui.Run(() => Ui.Click(main, "btnCleanReg_Click")));
+                Assert.Equal(2, list.Items.Count);
+                Ui.Click(main, "btnRegSelectAll_Click");
+                Assert.All(list.Items.Cast<ListViewItem>(), item => Assert.True(item.Checked));
+                Ui.Click(main, "btnRegClearAll_Click");
+                Assert.All(list.Items.Cast<ListViewItem>(), item => Assert.False(item.Checked));
+
+                ListViewItem cab = list.Items.Cast<ListViewItem>().Single(item => item.SubItems[1].Text == "CabFile");
+                cab.Checked = true;
+                Ui.Click(main, "btnRegClear_Click");
+                Assert.Equal("Default", list.Items.Cast<ListViewItem>().Single().SubItems[1].Text);
+                Assert.Equal("", Value(Registry.LocalMachine, @"Software\Apps\CC Test", "CabFile"));
+                Assert.Equal("cc-missing.dll", Value(Registry.ClassesRoot, @"CLSID\{cc-test-broken}\InProcServer32", "Default"));
+
+                Assert.Equal(new[] { "Registry Backup Succeeded" }, Ui.Run(() => Ui.Click(main, "BtnRegBackup_Click")));
+                Assert.Equal(@"\Windows\cc-missing.cab", Value(Registry.LocalMachine, @"Software\Apps\CC Test", "CabFile"));
+            }
+        }
+
+        [Fact]
+        public void RestoreWithoutBackupFails()
+        {
+            using (Form1 main = Ui.MainWindow())
+                Assert.Equal(new[] { "No Backup file was found", "Registry Backup Failed" }, Ui.Run(() => Ui.Click(main, "BtnRegBackup_Click")));
+        }
+    }
+}
