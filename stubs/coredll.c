@@ -96,3 +96,20 @@ int KernelIoControl(int dwIoControlCode, void *lpInBuf, int nInBufSize,
 	fflush(stdout);
 	return 1;
 }
+
+/* A Windows CE shortcut is a text file "<count>#<command line>". */
+int SHGetShortcutTarget(const char *szShortcut, char *szTarget, int cbMax)
+{
+	char line[1024], *target;
+	FILE *f = fopen(szShortcut, "r");
+	szTarget[0] = '\0';
+	if (!f)
+		return 0;
+	target = fgets(line, sizeof line, f) ? strchr(line, '#') : NULL;
+	fclose(f);
+	if (!target)
+		return 0;
+	target[strcspn(target, "\r\n")] = '\0';
+	snprintf(szTarget, cbMax, "%s", target + 1);
+	return 1;
+}
