@@ -84,6 +84,27 @@ namespace NorroLin.Tests
             Registry.CurrentUser.CreateSubKey(OwnerKey).SetValue("Owner", value, RegistryValueKind.Binary);
         }
 
+        static readonly string[,] Kept = { { AppConst.GetRegistryAppLicense(), "DateVal" }, { AppConst.GetRegistryAppLicense(), "LicenseVal" }, { OwnerKey, "Owner" } };
+
+        // The device's trial and owner, which the tests change: saved before, put back after.
+        public static object[] SaveLicense()
+        {
+            var saved = new object[Kept.GetLength(0)];
+            for (int i = 0; i < saved.Length; i++)
+                using (RegistryKey key = Registry.CurrentUser.OpenSubKey(Kept[i, 0]))
+                    saved[i] = key == null ? null : key.GetValue(Kept[i, 1]);
+            return saved;
+        }
+
+        public static void RestoreLicense(object[] saved)
+        {
+            ClearLicense();
+            for (int i = 0; i < saved.Length; i++)
+                if (saved[i] != null)
+                    using (RegistryKey key = Registry.CurrentUser.CreateSubKey(Kept[i, 0]))
+                        key.SetValue(Kept[i, 1], saved[i]);
+        }
+
         public static void ClearLicense()
         {
             Registry.CurrentUser.DeleteSubKeyTree(@"Software\NorroLin", false);

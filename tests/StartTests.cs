@@ -12,6 +12,7 @@ namespace NorroLin.Tests
     {
         const string AppFolder = "/Program Files/Compact Cleaner";
         readonly bool hadAppFolder = Directory.Exists(AppFolder);
+        readonly object[] license = Device.SaveLicense();
 
         public StartTests()
         {
@@ -20,7 +21,7 @@ namespace NorroLin.Tests
 
         public void Dispose()
         {
-            Device.ClearLicense();
+            Device.RestoreLicense(license);
             if (!hadAppFolder && Directory.Exists(AppFolder))
                 Directory.Delete(AppFolder, true);
         }
