@@ -1,5 +1,5 @@
 /* Stand-in for the Pocket PC's coredll.dll (Windows CE system calls), built as
- * libcoredll.so and libCoreDll.so. Only the calls Compact Cleaner makes.
+ * libcoredll.so and libCoreDll.dll.so. Only the calls Compact Cleaner makes.
  * Strings arrive as UTF-8 char *, BOOL is a 4-byte int (see shared/HOST.md). */
 #include <stdint.h>
 #include <stdio.h>
@@ -74,13 +74,10 @@ static Window find_window(Display *dpy, Window w, const char *title)
 /* The windows of the X display stand for the device's; only the title is matched. */
 void *FindWindowW(const char *lpClassName, const char *lpWindowName)
 {
-	Display *dpy = XOpenDisplay(NULL);
+	Display *dpy;
 	Window w;
-	if (!dpy || !lpWindowName) {
-		if (dpy)
-			XCloseDisplay(dpy);
+	if (!lpWindowName || !(dpy = XOpenDisplay(NULL)))
 		return NULL;
-	}
 	w = find_window(dpy, DefaultRootWindow(dpy), lpWindowName);
 	XCloseDisplay(dpy);
 	return (void *)w;

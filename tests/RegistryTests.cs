@@ -60,8 +60,11 @@ namespace NorroLin.Tests
             cleaner.ScanInstallInfo();
             var found = new ArrayList();
             foreach (_REGISTRYVALUE value in cleaner.GetRegistryScanResults())
-                if (value.RegistryKey.Name.ToLower().Contains("cc-test") || value.RegistryKey.Name.ToLower().Contains("cc test"))
-                    found.Add(value.RegistryKey.Name.ToLower() + "," + value.RegistryValueName);
+            {
+                string name = value.RegistryKey.Name.ToLower();
+                if (name.Contains("cc-test") || name.Contains("cc test"))
+                    found.Add(name + "," + value.RegistryValueName);
+            }
             Assert.Equal(new[] { broken + ",Default", app + "\\,CabFile" }, found.ToArray());
         }
 
