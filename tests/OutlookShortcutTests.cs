@@ -19,6 +19,7 @@ namespace NorroLin.Tests
         [Fact]
         public void DuplicateContactsAreDeleted()
         {
+            Directory.CreateDirectory("/Windows");
             File.WriteAllText(Store, "Ann;555-1\nBob;555-2\r\nAnn;555-1\nCid;555-3\nBob;555-2\n");
             using (Form1 main = Ui.MainWindow())
             {
