@@ -18,6 +18,7 @@ namespace NorroLin.Tests
         public RegistryTests()
         {
             Directory.CreateDirectory(AppFolder);
+            Directory.CreateDirectory("/Windows");
             File.WriteAllText(Present, "x");
             using (RegistryKey key = Registry.ClassesRoot.CreateSubKey(@"CLSID\{cc-test-broken}\InProcServer32"))
             {
