@@ -13,13 +13,6 @@ namespace NorroLin.Tests
         const string Programs = "/Windows/Start Menu/Programs/";
         readonly DeleteIECache cache = new DeleteIECache();
 
-        static string Make(string path)
-        {
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
-            File.WriteAllText(path, "x");
-            return path;
-        }
-
         public void Dispose()
         {
             foreach (string dir in new[] { Guest + "Temporary Internet Files", Guest + "Cookies", Guest + "History", Programs + "cc-test" })
@@ -34,9 +27,9 @@ namespace NorroLin.Tests
         public void TemporaryInternetFilesGoWithTheirSubFolders()
         {
             string content = Guest + "Temporary Internet Files/Content.IE5/";
-            Make(content + "top.htm");
-            Make(content + "AB12/page.htm");
-            Make(content + "AB12/logo.gif");
+            Device.Make(content + "top.htm");
+            Device.Make(content + "AB12/page.htm");
+            Device.Make(content + "AB12/logo.gif");
             Assert.Equal(3, cache.deleteTemporaryInternetFiles());  // two files and their folder
             Assert.Empty(Directory.GetFileSystemEntries(content));
         }
@@ -44,8 +37,8 @@ namespace NorroLin.Tests
         [Fact]
         public void CookiesGo()
         {
-            Make(Guest + "Cookies/a.txt");
-            Make(Guest + "Cookies/b.txt");
+            Device.Make(Guest + "Cookies/a.txt");
+            Device.Make(Guest + "Cookies/b.txt");
             Assert.Equal(2, cache.deleteCookies());
             Assert.Empty(Directory.GetFiles(Guest + "Cookies"));
         }
@@ -53,8 +46,8 @@ namespace NorroLin.Tests
         [Fact]
         public void HistoryLosesOnlyItsIndex()
         {
-            string index = Make(Guest + "History/History.IE5/index.dat");
-            string other = Make(Guest + "History/History.IE5/desktop.ini");
+            string index = Device.Make(Guest + "History/History.IE5/index.dat");
+            string other = Device.Make(Guest + "History/History.IE5/desktop.ini");
             cache.ClearHistory();
             Assert.False(File.Exists(index));
             Assert.True(File.Exists(other));
@@ -73,7 +66,7 @@ namespace NorroLin.Tests
         [Fact]
         public void LastProgramsAreEmptiedAndTheirShortcutsKept()
         {
-            string shortcut = Make(Programs + "cc-test.lnk");
+            string shortcut = Device.Make(Programs + "cc-test.lnk");
             RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Shell\TaskSwitch");
             key.SetValue("0", new FileInfo(shortcut).FullName);
             key.SetValue("1", "/Windows/elsewhere.exe");
@@ -88,7 +81,7 @@ namespace NorroLin.Tests
         [Fact]
         public void ClearCacheMarksWhatWasCleanedAndUnticks()
         {
-            Make(Guest + "Cookies/a.txt");
+            Device.Make(Guest + "Cookies/a.txt");
             using (Form1 main = Ui.MainWindow())
             {
                 CheckBox cookies = Ui.Get<CheckBox>(main, "chkCookies");

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
@@ -75,6 +76,14 @@ namespace NorroLin.Tests
     static class Device
     {
         public const string OwnerKey = @"ControlPanel\Owner";
+
+        // A file with its folders, as a job finds it on the device.
+        public static string Make(string path)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, "x");
+            return path;
+        }
 
         // The owner's name as the device stores it: UTF-16 in a zero-filled binary value.
         public static void SetOwner(string name)

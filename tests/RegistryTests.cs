@@ -18,8 +18,7 @@ namespace NorroLin.Tests
         public RegistryTests()
         {
             Directory.CreateDirectory(AppFolder);
-            Directory.CreateDirectory("/Windows");
-            File.WriteAllText(Present, "x");
+            Device.Make(Present);
             using (RegistryKey key = Registry.ClassesRoot.CreateSubKey(@"CLSID\{cc-test-broken}\InProcServer32"))
             {
                 key.SetValue("Default", "cc-missing.dll");
