@@ -35,6 +35,17 @@ namespace NorroLin.Tests
         }
 
         [Fact]
+        public void AFolderThatCannotGoAsksForAReboot()
+        {
+            string content = Guest + "Temporary Internet Files/Content.IE5/";
+            Directory.CreateDirectory(content + "AB12/in use");  // keeps AB12 from being deleted
+            Device.Make(content + "CD34/page.htm");
+            Assert.Equal(2, cache.deleteTemporaryInternetFiles());  // CD34 and its file
+            Assert.True(cache.NeedsReboot() && cache.NeedsToLoadWiper());
+            Assert.Equal(new[] { content + "AB12" }, Directory.GetDirectories(content));
+        }
+
+        [Fact]
         public void CookiesGo()
         {
             Device.Make(Guest + "Cookies/a.txt");

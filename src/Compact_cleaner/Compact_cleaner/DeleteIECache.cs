@@ -37,7 +37,7 @@ namespace NorroLin
             int iNumber = 0;
             IntPtr IpFolder = IntPtr.Zero;
             StringBuilder sbFolder = new StringBuilder(256);
-            StringBuilder sb = new StringBuilder();
+            StringBuilder sb = new StringBuilder(260);
             DirectoryInfo di;
 
             IntPtr hWND = win32API.GetActiveWindow();
@@ -77,8 +77,16 @@ namespace NorroLin
                         bWiper = true;
                     }
                 }
-                tmpDi.Delete();
-                iNumber++;
+                try
+                {
+                    tmpDi.Delete();
+                    iNumber++;
+                }
+                catch (IOException) // a file inside could not be deleted
+                {
+                    bReboot = true;
+                    bWiper = true;
+                }
             }
             return iNumber;
         }
@@ -88,7 +96,7 @@ namespace NorroLin
             int iNumber = 0;
             IntPtr IpFolder = IntPtr.Zero;
             StringBuilder sbFolder = new StringBuilder(256);
-            StringBuilder sb = new StringBuilder();
+            StringBuilder sb = new StringBuilder(260);
 
             IntPtr hWND = win32API.GetActiveWindow();
             win32API.SHGetSpecialFolderPath(hWND, sb, CSIDL.CSIDL_WINDOWS, false);
@@ -118,7 +126,7 @@ namespace NorroLin
         {
             IntPtr IpFolder = IntPtr.Zero;
             StringBuilder sbFolder = new StringBuilder(256);
-            StringBuilder sb = new StringBuilder();
+            StringBuilder sb = new StringBuilder(260);
 
             IntPtr hWND = win32API.GetActiveWindow();
             win32API.SHGetSpecialFolderPath(hWND, sb, CSIDL.CSIDL_WINDOWS, false);
@@ -167,7 +175,7 @@ namespace NorroLin
             int iNumber = 0;
             RegistryKey rk = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Shell\TaskSwitch", true);
             StringBuilder sbFolder = new StringBuilder();
-            StringBuilder sb = new StringBuilder();
+            StringBuilder sb = new StringBuilder(260);
 
             IntPtr hWND = win32API.GetActiveWindow();
             win32API.SHGetSpecialFolderPath(hWND, sb, CSIDL.CSIDL_WINDOWS, false);
