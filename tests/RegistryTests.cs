@@ -21,11 +21,14 @@ namespace NorroLin.Tests
             Device.Make(Present);
             using (RegistryKey key = Registry.ClassesRoot.CreateSubKey(@"CLSID\{cc-test-broken}\InProcServer32"))
             {
-                key.SetValue("Default", "cc-missing.dll");
+                key.SetValue("", "cc-missing.dll");
                 broken = key.Name.ToLower();
             }
             using (RegistryKey key = Registry.ClassesRoot.CreateSubKey(@"CLSID\{cc-test-sound}\InProcServer32"))
-                key.SetValue("Default", "cc-present.dll");
+                key.SetValue("", "cc-present.dll");
+            using (RegistryKey key = Registry.ClassesRoot.CreateSubKey(@"CLSID\{cc-test-full}\InProcServer32"))
+                key.SetValue("", @"\Windows\cc-present.dll");
+            Registry.ClassesRoot.CreateSubKey(@"CLSID\{cc-test-none}\InProcServer32").SetValue("ThreadingModel", "Both");
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"Software\Apps\CC Test"))
             {
                 key.SetValue("CabFile", @"\Windows\cc-missing.cab");
@@ -42,7 +45,8 @@ namespace NorroLin.Tests
             if (!hadAppFolder)
                 Directory.Delete(AppFolder, true);
             Registry.ClassesRoot.DeleteSubKeyTree(@"CLSID\{cc-test-broken}", false);
-            Registry.ClassesRoot.DeleteSubKeyTree(@"CLSID\{cc-test-sound}", false);
+            foreach (string key in new[] { "sound", "full", "none" })
+                Registry.ClassesRoot.DeleteSubKeyTree(@"CLSID\{cc-test-" + key + "}", false);
             Registry.LocalMachine.DeleteSubKeyTree(@"Software\Apps\CC Test", false);
         }
 
@@ -65,7 +69,7 @@ namespace NorroLin.Tests
                 if (name.Contains("cc-test") || name.Contains("cc test"))
                     found.Add(name + "," + value.RegistryValueName);
             }
-            Assert.Equal(new[] { broken + ",Default", app + "\\,CabFile" }, found.ToArray());
+            Assert.Equal(new[] { broken + ",", app + "\\,CabFile" }, found.ToArray());
         }
 
         [Fact]
@@ -84,10 +88,11 @@ namespace NorroLin.Tests
                 ListViewItem cab = list.Items.Cast<ListViewItem>().Single(item => item.SubItems[1].Text == "CabFile");
                 cab.Checked = true;
                 Ui.Click(main, "btnRegClear_Click");
-                Assert.Equal("Default", list.Items.Cast<ListViewItem>().Single().SubItems[1].Text);
+                Assert.Equal("", list.Items.Cast<ListViewItem>().Single().SubItems[1].Text);
                 Assert.Equal("", Value(Registry.LocalMachine, @"Software\Apps\CC Test", "CabFile"));
-                Assert.Equal("cc-missing.dll", Value(Registry.ClassesRoot, @"CLSID\{cc-test-broken}\InProcServer32", "Default"));
+                Assert.Equal("cc-missing.dll", Value(Registry.ClassesRoot, @"CLSID\{cc-test-broken}\InProcServer32", ""));
 
+                File.WriteAllText(Backup, @"HKEY_CLASSES_ROOT\CLSID\{cc-test-removed}\InProcServer32,,x.dll" + "\n" + File.ReadAllText(Backup));
                 Assert.Equal(new[] { "Registry Backup Succeeded" }, Ui.Run(() => Ui.Click(main, "BtnRegBackup_Click")));
                 Assert.Equal(@"\Windows\cc-missing.cab", Value(Registry.LocalMachine, @"Software\Apps\CC Test", "CabFile"));
             }

@@ -33,7 +33,7 @@ namespace NorroLin
 			RegistryKey subKey = Registry.ClassesRoot.OpenSubKey("CLSID");
 
 			//using a string instead of StringBuilder, hangs the device
-			System.Text.StringBuilder sb = new System.Text.StringBuilder();
+			System.Text.StringBuilder sb = new System.Text.StringBuilder(260);
 			IntPtr hwndOwner = win32APIWrapper.win32API.GetActiveWindow();
 			win32APIWrapper.win32API.SHGetSpecialFolderPath(
 				hwndOwner,
@@ -47,16 +47,17 @@ namespace NorroLin
 			{
 				RegistryKey subKey2 = Registry.ClassesRoot.OpenSubKey("CLSID\\" + 
 					s + "\\InProcServer32");
-				if((subKey2 != null) && ((string)subKey2.GetValue("Default") != ""))
+				if((subKey2 != null) && ((string)subKey2.GetValue("", "") != ""))
 				{
-                    // Determine if the directory is valid
-                    System.IO.FileInfo fi = new System.IO.FileInfo(sb.ToString() + "\\" + 
-						(string)subKey2.GetValue("Default"));
+                    // Determine if the directory is valid, a relative path lies in the Windows folder
+                    string strServer = (string)subKey2.GetValue("");
+                    System.IO.FileInfo fi = new System.IO.FileInfo((strServer.StartsWith("\\") ? "" : sb.ToString() + "\\") + 
+						strServer);
                     if (fi.Exists == false)
                     {
 						_REGISTRYVALUE RegisryScanResult;
 						RegisryScanResult.RegistryKey = subKey2; 
-						RegisryScanResult.RegistryValueName = "Default"; 
+						RegisryScanResult.RegistryValueName = ""; 
                         alFoundResults.Add(RegisryScanResult);
                     }
                 }
@@ -106,7 +107,7 @@ namespace NorroLin
 		public bool CleanVal(string p_strKey, string p_strValueName)
 		{
 			//using a string instead of StringBuilder, hangs the device
-			System.Text.StringBuilder sb = new System.Text.StringBuilder();
+			System.Text.StringBuilder sb = new System.Text.StringBuilder(260);
 			IntPtr hwndOwner = win32APIWrapper.win32API.GetActiveWindow();
 			win32APIWrapper.win32API.SHGetSpecialFolderPath(
 				hwndOwner,
@@ -185,7 +186,7 @@ namespace NorroLin
 		public bool RestoreBackup()
 		{
 			//Declare and define local variables
-			System.Text.StringBuilder sb = new System.Text.StringBuilder();
+			System.Text.StringBuilder sb = new System.Text.StringBuilder(260);
 			IntPtr hwndOwner = win32APIWrapper.win32API.GetActiveWindow();
 			win32APIWrapper.win32API.SHGetSpecialFolderPath(
 				hwndOwner,
@@ -247,8 +248,11 @@ namespace NorroLin
 						}
 
 						RegKey = StringToRegistryKey(strMainKey, strKey);
-						RegKey.SetValue(strValueName, strValue);
-						RegKey.Close();
+						if(RegKey != null) // the key may have been removed since
+						{
+							RegKey.SetValue(strValueName, strValue);
+							RegKey.Close();
+						}
 						nBeginSearch = 0;
 					}
 				}
