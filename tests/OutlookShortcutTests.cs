@@ -12,8 +12,10 @@ namespace NorroLin.Tests
         public void Dispose()
         {
             foreach (string file in new[] { Store, App, StartMenu + "cc-a.lnk", StartMenu + "cc-b.lnk", StartMenu + "cc-c.lnk",
-                StartMenu + "Programs/cc-d.lnk", StartMenu + "Programs/cc-e.lnk" })
+                StartMenu + "Programs/cc-d.lnk", StartMenu + "Programs/cc-e.lnk", StartMenu + "Programs/cc-f.lnk", StartMenu + "Programs/cc-g.lnk" })
                 File.Delete(file);
+            if (Directory.Exists("/Windows/cc.dir"))
+                Directory.Delete("/Windows/cc.dir", true);
         }
 
         [Fact]
@@ -45,6 +47,10 @@ namespace NorroLin.Tests
             File.WriteAllText(StartMenu + "cc-c.lnk", "21#\\Windows\\cc-gone.exe");
             File.WriteAllText(StartMenu + "Programs/cc-d.lnk", "18#cc-app.exe -q");  // taken under \Windows
             File.WriteAllText(StartMenu + "Programs/cc-e.lnk", "12#cc-gone.exe");
+            File.WriteAllText(StartMenu + "Programs/cc-f.lnk", "33#\"\\Windows\\cc.dir\\cc-page.html\" -q");
+            File.WriteAllText(StartMenu + "Programs/cc-g.lnk", "16#\\Windows\\cc.dir\\cc-tool");
+            Device.Make("/Windows/cc.dir/cc-page.html");
+            Device.Make("/Windows/cc.dir/cc-tool");
             using (Form1 main = Ui.MainWindow())
             {
                 Ui.Click(main, "btnShortcut_Click");
@@ -54,6 +60,7 @@ namespace NorroLin.Tests
             Assert.False(File.Exists(StartMenu + "cc-c.lnk"));
             Assert.True(File.Exists(StartMenu + "Programs/cc-d.lnk"));
             Assert.False(File.Exists(StartMenu + "Programs/cc-e.lnk"));
+            Assert.True(File.Exists(StartMenu + "Programs/cc-f.lnk") && File.Exists(StartMenu + "Programs/cc-g.lnk"));
         }
     }
 }

@@ -2,6 +2,7 @@ namespace NorroLin
 {
 	using System;
 	using System.Text;
+	using System.Text.RegularExpressions;
 	using System.Drawing;
 	using System.Collections;
 	using System.ComponentModel;
@@ -91,7 +92,7 @@ namespace NorroLin
 			
 
 
-           StringBuilder strConfigPath = new StringBuilder(); 
+           StringBuilder strConfigPath = new StringBuilder(260); 
            IntPtr activewindow=win32API.GetActiveWindow();
            win32API.SHGetSpecialFolderPath(activewindow,strConfigPath,CSIDL.CSIDL_PROGRAM_FILES,false);
                 
@@ -765,11 +766,12 @@ namespace NorroLin
 							}
 							string strLink2=strlnkTarget.ToString();
 							
-							strLink2=strLink2.Substring(0,strLink2.IndexOf(".")+4);
+							// the path ends with its file's extension: drop the quotes and arguments after it
+							strLink2=Regex.Replace(strLink2,"^\"?(.*?\\.[^\\\\ .\"]+)[\" ].*$","$1");
 							{
 								if  (strLink2.IndexOf("\\")!=0)
 								{
-									StringBuilder strWindows=new StringBuilder();
+									StringBuilder strWindows=new StringBuilder(260);
 									IntPtr activewindow=win32API.GetActiveWindow();
 									win32API.SHGetSpecialFolderPath(activewindow,strWindows,win32APIWrapper.CSIDL.CSIDL_WINDOWS,false);
 									strLink2=strWindows.ToString()+"\\"+strLink2;
@@ -809,8 +811,7 @@ namespace NorroLin
 			{
 
 				StringBuilder strLink=new StringBuilder(file.FullName);
-				win32API.SHGetShortcutTarget(strLink,strlnkTarget, 1024);
-				if ((file.FullName!=pLink.FullName) && (strlnkTarget.ToString()==pstrLink))
+				if (win32API.SHGetShortcutTarget(strLink,strlnkTarget, 1024) && (file.FullName!=pLink.FullName) && (strlnkTarget.ToString()==pstrLink))
 				{
 					return true;
 				}
