@@ -46,7 +46,7 @@ namespace win32APIWrapper
 
 		[DllImport("wininet", EntryPoint="FindFirstUrlCacheEntryA", CharSet=CharSet.Auto, SetLastError=true)]
 		public static extern IntPtr FindFirstUrlCacheEntry( 
-			[MarshalAs(UnmanagedType.LPTStr)] 
+			[MarshalAs(UnmanagedType.LPStr)] 
 			string lpszUrlSearchPattern, 
 			IntPtr lpFirstCacheEntryInfo, 
 			ref int lpdwFirstCacheEntryInfoBufferSize); 
