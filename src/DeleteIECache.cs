@@ -223,18 +223,18 @@ namespace NorroLin
             do
             {
                 bFound = false;
-                StringBuilder sbEquality = new StringBuilder();
+                StringBuilder sbLaunchValName = new StringBuilder();
                 if (i < 10)
-                    sbEquality.Append("Launch0");
+                    sbLaunchValName.Append("Launch0");
                 else
-                    sbEquality.Append("Launch");
+                    sbLaunchValName.Append("Launch");
 
-                sbEquality.Append(i.ToString());
+                sbLaunchValName.Append(i.ToString());
                 string[] names = rk.GetValueNames();
 
                 foreach (string name in names)
                 {
-                    if (name == sbEquality.ToString())
+                    if (name == sbLaunchValName.ToString())
                     {
                         bFound = true;
                         i++;
@@ -253,14 +253,14 @@ namespace NorroLin
             {
                 RegistryKey rk = Registry.LocalMachine.OpenSubKey(@"Init", true);
 
-                StringBuilder sbEquality = new StringBuilder();
+                StringBuilder sbLaunchValName = new StringBuilder();
                 if (piLaunchIndex < 10)
-                    sbEquality.Append("Launch0");
+                    sbLaunchValName.Append("Launch0");
                 else
-                    sbEquality.Append("Launch");
+                    sbLaunchValName.Append("Launch");
 
-                sbEquality.Append(piLaunchIndex.ToString());
-                string sLaunchValName = sbEquality.ToString();
+                sbLaunchValName.Append(piLaunchIndex.ToString());
+                string sLaunchValName = sbLaunchValName.ToString();
 
                 rk.SetValue(sLaunchValName, "Wiper.exe", RegistryValueKind.String);
                 return true;

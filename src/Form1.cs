@@ -46,15 +46,15 @@ namespace NorroLin
 		private System.Windows.Forms.Button btnMain;
 		private System.Windows.Forms.Label lblMsg;
 		private System.Windows.Forms.CheckBox chkCookies;
-		private System.Windows.Forms.PictureBox pibboxTemp;
+		private System.Windows.Forms.PictureBox picboxTemp;
 		private System.Windows.Forms.Panel panelCookies;
-		private System.Windows.Forms.PictureBox pibboxCookies;
+		private System.Windows.Forms.PictureBox picboxCookies;
 		private System.Windows.Forms.Panel panelTemp;
 		private System.Windows.Forms.Panel panelHistory;
-		private System.Windows.Forms.PictureBox pibboxURL;
-		private System.Windows.Forms.PictureBox pibboxHistory;
+		private System.Windows.Forms.PictureBox picboxURL;
+		private System.Windows.Forms.PictureBox picboxHistory;
 		private System.Windows.Forms.Panel panelUsed;
-		private System.Windows.Forms.PictureBox pibboxLastProgram;
+		private System.Windows.Forms.PictureBox picboxLastProgram;
 		private System.Windows.Forms.Panel panelURLCache;
 		private bool ModeChange=true;
         
@@ -96,10 +96,10 @@ namespace NorroLin
            IntPtr activewindow=win32API.GetActiveWindow();
            win32API.SHGetSpecialFolderPath(activewindow,strConfigPath,CSIDL.CSIDL_PROGRAM_FILES,false);
                 
-           DirectoryInfo culturedirectory = new DirectoryInfo(strConfigPath.ToString()+"\\"+AppConst.GetAppFolderName());
-           if (!culturedirectory.Exists)
+           DirectoryInfo appDirectory = new DirectoryInfo(strConfigPath.ToString()+"\\"+AppConst.GetAppFolderName());
+           if (!appDirectory.Exists)
            {
-                culturedirectory.Create();
+                appDirectory.Create();
            }
 
 			
@@ -133,18 +133,18 @@ namespace NorroLin
 			this.tabPage1 = new System.Windows.Forms.TabPage();
 			this.panelUsed = new System.Windows.Forms.Panel();
 			this.chkLastPrograms = new System.Windows.Forms.CheckBox();
-			this.pibboxLastProgram = new System.Windows.Forms.PictureBox();
+			this.picboxLastProgram = new System.Windows.Forms.PictureBox();
 			this.panelURLCache = new System.Windows.Forms.Panel();
-			this.pibboxURL = new System.Windows.Forms.PictureBox();
+			this.picboxURL = new System.Windows.Forms.PictureBox();
 			this.chkURLPath = new System.Windows.Forms.CheckBox();
 			this.panelHistory = new System.Windows.Forms.Panel();
-			this.pibboxHistory = new System.Windows.Forms.PictureBox();
+			this.picboxHistory = new System.Windows.Forms.PictureBox();
 			this.chkHistory = new System.Windows.Forms.CheckBox();
 			this.panelCookies = new System.Windows.Forms.Panel();
-			this.pibboxCookies = new System.Windows.Forms.PictureBox();
+			this.picboxCookies = new System.Windows.Forms.PictureBox();
 			this.chkCookies = new System.Windows.Forms.CheckBox();
 			this.panelTemp = new System.Windows.Forms.Panel();
-			this.pibboxTemp = new System.Windows.Forms.PictureBox();
+			this.picboxTemp = new System.Windows.Forms.PictureBox();
 			this.chkCache = new System.Windows.Forms.CheckBox();
 			this.btnMain = new System.Windows.Forms.Button();
 			this.lblMsg = new System.Windows.Forms.Label();
@@ -216,7 +216,7 @@ namespace NorroLin
 			// panelUsed
 			// 
 			this.panelUsed.Controls.Add(this.chkLastPrograms);
-			this.panelUsed.Controls.Add(this.pibboxLastProgram);
+			this.panelUsed.Controls.Add(this.picboxLastProgram);
 			this.panelUsed.Location = new System.Drawing.Point(3, 180);
 			this.panelUsed.Name = "panelUsed";
 			this.panelUsed.Size = new System.Drawing.Size(230, 27);
@@ -229,25 +229,25 @@ namespace NorroLin
 			this.chkLastPrograms.TabIndex = 16;
 			this.chkLastPrograms.Text = "Delete Last Programs Used";
 			// 
-			// pibboxLastProgram
+			// picboxLastProgram
 			// 
-			this.pibboxLastProgram.Location = new System.Drawing.Point(4, 5);
-			this.pibboxLastProgram.Name = "pibboxLastProgram";
-			this.pibboxLastProgram.Size = new System.Drawing.Size(16, 16);
+			this.picboxLastProgram.Location = new System.Drawing.Point(4, 5);
+			this.picboxLastProgram.Name = "picboxLastProgram";
+			this.picboxLastProgram.Size = new System.Drawing.Size(16, 16);
 			// 
 			// panelURLCache
 			// 
-			this.panelURLCache.Controls.Add(this.pibboxURL);
+			this.panelURLCache.Controls.Add(this.picboxURL);
 			this.panelURLCache.Controls.Add(this.chkURLPath);
 			this.panelURLCache.Location = new System.Drawing.Point(3, 153);
 			this.panelURLCache.Name = "panelURLCache";
 			this.panelURLCache.Size = new System.Drawing.Size(230, 27);
 			// 
-			// pibboxURL
+			// picboxURL
 			// 
-			this.pibboxURL.Location = new System.Drawing.Point(4, 5);
-			this.pibboxURL.Name = "pibboxURL";
-			this.pibboxURL.Size = new System.Drawing.Size(16, 16);
+			this.picboxURL.Location = new System.Drawing.Point(4, 5);
+			this.picboxURL.Name = "picboxURL";
+			this.picboxURL.Size = new System.Drawing.Size(16, 16);
 			// 
 			// chkURLPath
 			// 
@@ -259,17 +259,17 @@ namespace NorroLin
 			// 
 			// panelHistory
 			// 
-			this.panelHistory.Controls.Add(this.pibboxHistory);
+			this.panelHistory.Controls.Add(this.picboxHistory);
 			this.panelHistory.Controls.Add(this.chkHistory);
 			this.panelHistory.Location = new System.Drawing.Point(3, 126);
 			this.panelHistory.Name = "panelHistory";
 			this.panelHistory.Size = new System.Drawing.Size(230, 27);
 			// 
-			// pibboxHistory
+			// picboxHistory
 			// 
-			this.pibboxHistory.Location = new System.Drawing.Point(4, 5);
-			this.pibboxHistory.Name = "pibboxHistory";
-			this.pibboxHistory.Size = new System.Drawing.Size(16, 16);
+			this.picboxHistory.Location = new System.Drawing.Point(4, 5);
+			this.picboxHistory.Name = "picboxHistory";
+			this.picboxHistory.Size = new System.Drawing.Size(16, 16);
 			// 
 			// chkHistory
 			// 
@@ -281,17 +281,17 @@ namespace NorroLin
 			// 
 			// panelCookies
 			// 
-			this.panelCookies.Controls.Add(this.pibboxCookies);
+			this.panelCookies.Controls.Add(this.picboxCookies);
 			this.panelCookies.Controls.Add(this.chkCookies);
 			this.panelCookies.Location = new System.Drawing.Point(3, 99);
 			this.panelCookies.Name = "panelCookies";
 			this.panelCookies.Size = new System.Drawing.Size(230, 27);
 			// 
-			// pibboxCookies
+			// picboxCookies
 			// 
-			this.pibboxCookies.Location = new System.Drawing.Point(4, 5);
-			this.pibboxCookies.Name = "pibboxCookies";
-			this.pibboxCookies.Size = new System.Drawing.Size(16, 16);
+			this.picboxCookies.Location = new System.Drawing.Point(4, 5);
+			this.picboxCookies.Name = "picboxCookies";
+			this.picboxCookies.Size = new System.Drawing.Size(16, 16);
 			// 
 			// chkCookies
 			// 
@@ -303,17 +303,17 @@ namespace NorroLin
 			// 
 			// panelTemp
 			// 
-			this.panelTemp.Controls.Add(this.pibboxTemp);
+			this.panelTemp.Controls.Add(this.picboxTemp);
 			this.panelTemp.Controls.Add(this.chkCache);
 			this.panelTemp.Location = new System.Drawing.Point(3, 72);
 			this.panelTemp.Name = "panelTemp";
 			this.panelTemp.Size = new System.Drawing.Size(230, 27);
 			// 
-			// pibboxTemp
+			// picboxTemp
 			// 
-			this.pibboxTemp.Location = new System.Drawing.Point(4, 5);
-			this.pibboxTemp.Name = "pibboxTemp";
-			this.pibboxTemp.Size = new System.Drawing.Size(16, 16);
+			this.picboxTemp.Location = new System.Drawing.Point(4, 5);
+			this.picboxTemp.Name = "picboxTemp";
+			this.picboxTemp.Size = new System.Drawing.Size(16, 16);
 			// 
 			// chkCache
 			// 
@@ -522,7 +522,7 @@ namespace NorroLin
 		}
 		#endregion
 
-        public void shutdowon()
+        public void shutdown()
         {
            Application.Exit();            
         }
@@ -560,11 +560,11 @@ namespace NorroLin
 				caches = delcache.deleteTemporaryInternetFiles();				
 				string show="Deleted " +caches.ToString() + " Temporery internet files\n";
 				msg.Append(show);
-				pibboxTemp.Image=this.imglstGreenRed.Images[1];
+				picboxTemp.Image=this.imglstGreenRed.Images[1];
 			}
 			else
 			{
-				pibboxTemp.Image=this.imglstGreenRed.Images[0];
+				picboxTemp.Image=this.imglstGreenRed.Images[0];
 			}
 			if (chkCookies.Checked)
 			{
@@ -572,20 +572,20 @@ namespace NorroLin
 				string show1="Deleted " +cookies.ToString() + " Cookies\n";				
 				msg.Append(show1);
 			}
-			pibboxCookies.Image=this.imglstGreenRed.Images[Convert.ToInt32(chkCookies.Checked)];
+			picboxCookies.Image=this.imglstGreenRed.Images[Convert.ToInt32(chkCookies.Checked)];
 			if (chkHistory.Checked)
 			{
 				delcache.ClearHistory();
 				msg.Append("Deleted all History items\n");
 			}
-			pibboxHistory.Image=this.imglstGreenRed.Images[Convert.ToInt32(chkHistory.Checked)];
+			picboxHistory.Image=this.imglstGreenRed.Images[Convert.ToInt32(chkHistory.Checked)];
 			if (chkURLPath.Checked)
 			{
 				
 				msg.Append("Deleted " +delcache.ClearURLPathCache().ToString() + " URL's path cache\n");			
 				
 			}
-			pibboxURL.Image=this.imglstGreenRed.Images[Convert.ToInt32(chkURLPath.Checked)];
+			picboxURL.Image=this.imglstGreenRed.Images[Convert.ToInt32(chkURLPath.Checked)];
 
 			if (chkLastPrograms.Checked)
 			{
@@ -593,7 +593,7 @@ namespace NorroLin
 				msg.Append("Deleted Last programs\n");
 				
 			}
-			pibboxLastProgram.Image=this.imglstGreenRed.Images[Convert.ToInt32(chkLastPrograms.Checked)];
+			picboxLastProgram.Image=this.imglstGreenRed.Images[Convert.ToInt32(chkLastPrograms.Checked)];
 			lblMsg.Text=msg.ToString();
 			resetButtons();
 			if (delcache.NeedsReboot())
@@ -764,21 +764,21 @@ namespace NorroLin
 								deleted++;
 								continue;
 							}
-							string strLink2=strlnkTarget.ToString();
+							string strTargetPath=strlnkTarget.ToString();
 							
 							// the path ends with its file's extension: drop the quotes and arguments after it
-							strLink2=Regex.Replace(strLink2,"^\"?(.*?\\.[^\\\\ .\"]+)[\" ].*$","$1");
+							strTargetPath=Regex.Replace(strTargetPath,"^\"?(.*?\\.[^\\\\ .\"]+)[\" ].*$","$1");
 							{
-								if  (strLink2.IndexOf("\\")!=0)
+								if  (strTargetPath.IndexOf("\\")!=0)
 								{
 									StringBuilder strWindows=new StringBuilder(260);
 									IntPtr activewindow=win32API.GetActiveWindow();
 									win32API.SHGetSpecialFolderPath(activewindow,strWindows,win32APIWrapper.CSIDL.CSIDL_WINDOWS,false);
-									strLink2=strWindows.ToString()+"\\"+strLink2;
+									strTargetPath=strWindows.ToString()+"\\"+strTargetPath;
 								}
 							}
-							FileInfo whysoserious=new FileInfo(strLink2);
-							if ( !whysoserious.Exists)  
+							FileInfo targetFile=new FileInfo(strTargetPath);
+							if ( !targetFile.Exists)  
 							{
 							
 								file.Delete();			

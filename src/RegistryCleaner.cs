@@ -55,10 +55,10 @@ namespace NorroLin
 						strServer);
                     if (fi.Exists == false)
                     {
-						_REGISTRYVALUE RegisryScanResult;
-						RegisryScanResult.RegistryKey = subKey2; 
-						RegisryScanResult.RegistryValueName = ""; 
-                        alFoundResults.Add(RegisryScanResult);
+						_REGISTRYVALUE RegistryScanResult;
+						RegistryScanResult.RegistryKey = subKey2; 
+						RegistryScanResult.RegistryValueName = ""; 
+                        alFoundResults.Add(RegistryScanResult);
                     }
                 }
 			}
@@ -85,10 +85,10 @@ namespace NorroLin
 								ToString());                           
 							if(fi.Exists == false)
 							{
-								_REGISTRYVALUE RegisryScanResult;
-								RegisryScanResult.RegistryKey = subKey2; 
-								RegisryScanResult.RegistryValueName = t; 
-								alFoundResults.Add(RegisryScanResult);
+								_REGISTRYVALUE RegistryScanResult;
+								RegistryScanResult.RegistryKey = subKey2; 
+								RegistryScanResult.RegistryValueName = t; 
+								alFoundResults.Add(RegistryScanResult);
 							}
 							
 						}

@@ -101,8 +101,8 @@ namespace NorroLin.Tests
                 ImageList.ImageCollection images = Ui.Get<ImageList>(main, "imglstGreenRed").Images;
                 Func<Image, Color> color = image => ((Bitmap)image).GetPixel(8, 8);
                 Assert.Equal("Deleted 1 Cookies\n", Ui.Get<Label>(main, "lblMsg").Text);
-                Assert.Equal(color(images[1]), color(Ui.Get<PictureBox>(main, "pibboxCookies").Image));
-                Assert.Equal(color(images[0]), color(Ui.Get<PictureBox>(main, "pibboxTemp").Image));
+                Assert.Equal(color(images[1]), color(Ui.Get<PictureBox>(main, "picboxCookies").Image));
+                Assert.Equal(color(images[0]), color(Ui.Get<PictureBox>(main, "picboxTemp").Image));
                 Assert.NotEqual(color(images[0]), color(images[1]));
                 Assert.False(cookies.Checked);
             }
