@@ -35,7 +35,6 @@ namespace NorroLin
         public int deleteTemporaryInternetFiles()
         {
             int iNumber = 0;
-            IntPtr IpFolder = IntPtr.Zero;
             StringBuilder sbFolder = new StringBuilder(256);
             StringBuilder sb = new StringBuilder(260);
             DirectoryInfo di;
@@ -94,7 +93,6 @@ namespace NorroLin
         public int deleteCookies()
         {
             int iNumber = 0;
-            IntPtr IpFolder = IntPtr.Zero;
             StringBuilder sbFolder = new StringBuilder(256);
             StringBuilder sb = new StringBuilder(260);
 
@@ -124,7 +122,6 @@ namespace NorroLin
 
         public void ClearHistory()
         {
-            IntPtr IpFolder = IntPtr.Zero;
             StringBuilder sbFolder = new StringBuilder(256);
             StringBuilder sb = new StringBuilder(260);
 
@@ -139,9 +136,7 @@ namespace NorroLin
             {
                 try
                 {
-                    string sTemp = fi.FullName;
-                    string URL = "index.dat";
-                    if (fi.Name == URL)
+                    if (fi.Name == "index.dat")
                     {
                         fi.Delete();
                     }
@@ -186,7 +181,6 @@ namespace NorroLin
             if (rk != null)
             {
                 string[] names = rk.GetValueNames();
-                object oRes = new object();
                 foreach (string name in names)
                 {
 

@@ -537,10 +537,8 @@ namespace NorroLin
 		
 		private void btnMain_Click(object sender, System.EventArgs e)
 		{
-			DeleteIECache cache = new DeleteIECache();
 			lblMsg.Text="";
 			ProcessHelper processhelp = new ProcessHelper();
-			StringBuilder strdummy = new StringBuilder();
 
 			int cookies=0;
 			int caches=0;
@@ -629,9 +627,8 @@ namespace NorroLin
 			cleaner.ScanCLSID();
 			cleaner.ScanInstallInfo();
 			ArrayList problems = cleaner.GetRegistryScanResults();
-			foreach (Object problem in problems)
+			foreach (_REGISTRYVALUE val in problems)
 			{
-				_REGISTRYVALUE val = (_REGISTRYVALUE)problem;
 				ListViewItem lstitem = new ListViewItem(val.RegistryKey.Name);
 				lstitem.SubItems.Add(val.RegistryValueName);
 				lstRegistry.Items.Add(lstitem);

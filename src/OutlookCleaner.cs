@@ -25,8 +25,7 @@ namespace NorroLin
 
 		public int ClearContacts()
 		{
-			int nRReturn = DeleteDuplicateContacts();
-			return nRReturn;
+			return DeleteDuplicateContacts();
 		}
 
 		public void Init()

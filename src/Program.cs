@@ -13,7 +13,7 @@ namespace NorroLin
             try
             {
                 form = new Form1();                
-                Application.Run((Form)form);
+                Application.Run(form);
             }
             catch (ArgumentException ex1)
             {                
