@@ -44,8 +44,7 @@ namespace NorroLin.Tests
             File.Delete(Backup);
             if (!hadAppFolder)
                 Directory.Delete(AppFolder, true);
-            Registry.ClassesRoot.DeleteSubKeyTree(@"CLSID\{cc-test-broken}", false);
-            foreach (string key in new[] { "sound", "full", "none" })
+            foreach (string key in new[] { "broken", "sound", "full", "none" })
                 Registry.ClassesRoot.DeleteSubKeyTree(@"CLSID\{cc-test-" + key + "}", false);
             Registry.LocalMachine.DeleteSubKeyTree(@"Software\Apps\CC Test", false);
         }
